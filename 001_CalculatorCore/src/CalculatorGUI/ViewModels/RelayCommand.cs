@@ -1,0 +1,31 @@
+using System;
+using System.Windows.Input;
+
+namespace CalculatorGUI.ViewModels
+{
+    /// <summary>
+    /// CanExecute is always true, so CanExecuteChanged is never raised here and buttons stay
+    /// enabled.
+    /// </summary>
+    public class RelayCommand : ICommand
+    {
+        private readonly Action<object?> _execute;
+
+        public RelayCommand(Action<object?> execute)
+        {
+            _execute = execute;
+        }
+
+        public event EventHandler? CanExecuteChanged;
+
+        public bool CanExecute(object? parameter)
+        {
+            return true;
+        }
+
+        public void Execute(object? parameter)
+        {
+            _execute(parameter);
+        }
+    }
+}
