@@ -175,17 +175,16 @@ namespace CalculatorCore
 			{
 				case DecimalToken dt:
 					str = dt.Value.ToString();
-					// Trims to 28 characters, rounding up on the dropped digit. carr[27] is
-					// incremented as a single character, so a '9' becomes ':' instead of carrying.
+					// Trims to 28 characters, rounding the fraction to the digits that fit, so a
+					// carry runs on into the digits before them.
 					if (str.Length > 28)
 					{
-						if (str[28] >= '5')
+						int point = str.IndexOf('.');
+						if (point >= 0)
 						{
-							char[] carr = str.ToCharArray();
-							carr[27]++;
-							str = new string(carr);
+							str = decimal.Round(dt.Value, Math.Max(0, 27 - point), MidpointRounding.AwayFromZero).ToString();
 						}
-						str = str.Substring(0, 28);
+						str = str.Substring(0, Math.Min(28, str.Length));
 					}
 					break;
 

@@ -76,18 +76,22 @@ namespace CalculatorGUI.ViewModels
         }
 
         /// <summary>
-        /// Any exception clears the display instead of showing an error.
+        /// Any exception clears the display and shows its message in the error line; a successful
+        /// evaluation clears that line.
         /// </summary>
         public void Evaluate()
         {
             try
             {
-                var result = _calculator.Evaluate();
-                Expression = result.ToString();
+                var tokenizer = new Tokenizer();
+                var result = Solver.SolveRPN(new Parser().ParseToRpn(tokenizer.Tokenize(Expression)));
+                Expression = tokenizer.Detokenize(result);
+                ErrorText = "";
             }
             catch (Exception e)
             {
                 Expression = "";
+                ErrorText = e.Message;
             }
         }
 

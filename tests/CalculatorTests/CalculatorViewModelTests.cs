@@ -1,0 +1,34 @@
+using CalculatorGUI.ViewModels;
+
+namespace CalculatorTests;
+
+public class CalculatorViewModelTests
+{
+    static CalculatorViewModel Evaluated(string expression)
+    {
+        var viewModel = new CalculatorViewModel { Expression = expression };
+        viewModel.Evaluate();
+        return viewModel;
+    }
+
+    [Theory]
+    [InlineData("(1+2)*3", "9")]
+    [InlineData("2/21", "0.09523809523809523809523810")]
+    public void Evaluate_ShowsResultInDisplay(string expression, string display)
+    {
+        Assert.Equal(display, Evaluated(expression).Expression);
+    }
+
+    [Fact]
+    public void Evaluate_ShowsErrorUntilNextGoodEvaluation()
+    {
+        var viewModel = Evaluated("1/0");
+        Assert.Equal("", viewModel.Expression);
+        Assert.Contains("divide by zero", viewModel.ErrorText);
+
+        viewModel.Expression = "2*3*4";
+        viewModel.Evaluate();
+        Assert.Equal("24", viewModel.Expression);
+        Assert.Equal("", viewModel.ErrorText);
+    }
+}
