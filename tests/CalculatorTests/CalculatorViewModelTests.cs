@@ -31,4 +31,23 @@ public class CalculatorViewModelTests
         Assert.Equal("24", viewModel.Expression);
         Assert.Equal("", viewModel.ErrorText);
     }
+
+    [Theory]
+    [InlineData("1.5", "1.5")]
+    [InlineData(".", ".")]
+    [InlineData("1+2.", "1+2.")]
+    [InlineData("1.5.", "1.5")]
+    [InlineData("(1+2)*3", "(1+2)*3")]
+    [InlineData("-", "")]
+    [InlineData("05", "5")]
+    [InlineData(".-5", "(0-5")]
+    public void AddChar_KeysBuildTheDisplay(string keys, string display)
+    {
+        var viewModel = new CalculatorViewModel();
+        foreach (var key in keys)
+        {
+            viewModel.AddChar(key.ToString());
+        }
+        Assert.Equal(display, viewModel.Expression);
+    }
 }

@@ -107,15 +107,9 @@ namespace CalculatorGUI.ViewModels
                 Expression = "";
             }
 
-            var lastChar = "";
-            if(Expression != "")
-            {
-                lastChar = Expression.Substring(Expression.Length - 1);
-            }
-
-            // Rejects '^' or '-' on an empty display and anything typed after a bracket. It also
-            // rejects '.' when the display parses as a whole number; that parse runs only for '.'.
-            if (!((c == "^" || c=="-") && Expression == "") && !(c=="." && (double.Parse(Expression) == Math.Floor(double.Parse(Expression)))) && !(lastChar==")" || lastChar=="("))
+            // Rejects '^' or '-' on an empty display, and '.' when the display already holds a
+            // fraction; that parse runs only for '.'.
+            if (!((c == "^" || c=="-") && Expression == "") && !(c=="." && double.TryParse(Expression, out var number) && number != Math.Floor(number)))
             {
                 _calculator.AddElement(c);
             }
