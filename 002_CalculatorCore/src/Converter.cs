@@ -5,7 +5,7 @@ namespace CalculatorCore;
 public static class Converter
 {
     /// <summary>
-    /// Upper bound for ConvertBigIntToDecimal; values above it would overflow the decimal cast.
+    /// Bound for ConvertBigIntToDecimal; values beyond it either way would overflow the decimal cast.
     /// </summary>
     static BigInteger decimalLimitBI = BigInteger.Parse(decimal.MaxValue.ToString());
     public static bool ConvertDecimalToBigInt(decimal dec, out BigInteger bigInt)
@@ -22,9 +22,8 @@ public static class Converter
 
     public static bool ConvertBigIntToDecimal(BigInteger bigInt, out decimal dec)
     {
-        // Only the upper bound is checked, so a BigInteger below decimal.MinValue still reaches
-        // the cast.
-        if (bigInt > decimalLimitBI)
+        // decimal.MinValue is -decimal.MaxValue, so one bound serves both signs.
+        if (bigInt > decimalLimitBI || bigInt < -decimalLimitBI)
         {
             dec = 0;
             return false;

@@ -2,6 +2,7 @@ using CalculatorCore.tokens;
 using CalculatorCore.tokens.TokenTypes;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -45,7 +46,7 @@ namespace CalculatorCore
 					// Steps back one so the for loop's increment lands on the first character
 					// after the number.
 					i--;
-					if (decimal.TryParse(numberBuilder.ToString(), out decimal number))
+					if (decimal.TryParse(numberBuilder.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal number))
 					{
 						AddToken(new DecimalToken(number));
 					}
@@ -174,31 +175,31 @@ namespace CalculatorCore
 			switch (token)
 			{
 				case DecimalToken dt:
-					str = dt.Value.ToString();
+					str = dt.Value.ToString(CultureInfo.InvariantCulture);
 					// Trims to 28 characters, rounding the fraction to the digits that fit, so a
-					// carry runs on into the digits before them.
-					if (str.Length > 28)
+					// carry runs on into the digits before them; whole digits are never cut.
+					if (str.Length > 28 && str.Contains('.'))
 					{
 						int point = str.IndexOf('.');
 						if (point >= 0)
 						{
-							str = decimal.Round(dt.Value, Math.Max(0, 27 - point), MidpointRounding.AwayFromZero).ToString();
+							str = decimal.Round(dt.Value, Math.Max(0, 27 - point), MidpointRounding.AwayFromZero).ToString(CultureInfo.InvariantCulture);
 						}
-						str = str.Substring(0, Math.Min(28, str.Length));
+						str = str.Substring(0, Math.Min(Math.Max(28, point), str.Length));
 					}
 					break;
 
 				case BigIntegerToken bt:
 					str = bt.Value.ToString();
 					// Long integers use scientific form, with a dot after the first digit and the
-					// exponent as digit count minus one. Example: a 30-digit number keeps 25
-					// characters then "E29".
+					// exponent as digit count minus one, the sign not counted. Example: a 30-digit
+					// number keeps 25 characters then "E29".
 					if (str.Length > 28)
 					{
 						List<char> charList = str.ToList();
-						charList.Insert(1, '.');
+						charList.Insert(str[0] == '-' ? 2 : 1, '.');
 						
-						int e = (str.Length - 1);
+						int e = (str.TrimStart('-').Length - 1);
 						string eString = e.ToString();
 
 						str = new string(charList.ToArray()).Substring(0, 28 - eString.Length) + "E" + eString;

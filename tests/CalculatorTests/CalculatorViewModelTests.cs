@@ -1,3 +1,4 @@
+using System.Globalization;
 using CalculatorGUI.ViewModels;
 
 namespace CalculatorTests;
@@ -14,6 +15,7 @@ public class CalculatorViewModelTests
     [Theory]
     [InlineData("(1+2)*3", "9")]
     [InlineData("2/21", "0.09523809523809523809523810")]
+    [InlineData("5000000000000000000000000000*10", "50000000000000000000000000000")]
     public void Evaluate_ShowsResultInDisplay(string expression, string display)
     {
         Assert.Equal(display, Evaluated(expression).Expression);
@@ -30,6 +32,27 @@ public class CalculatorViewModelTests
         viewModel.Evaluate();
         Assert.Equal("24", viewModel.Expression);
         Assert.Equal("", viewModel.ErrorText);
+    }
+
+    [Fact]
+    public void KeysAndEvaluate_ReadThePointUnderACommaCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var viewModel = new CalculatorViewModel();
+            foreach (var key in "2.5./3")
+            {
+                viewModel.AddChar(key.ToString());
+            }
+            viewModel.Evaluate();
+            Assert.Equal("0.83333333333333333333333333", viewModel.Expression);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Theory]

@@ -1,4 +1,6 @@
+using System.Numerics;
 using CalculatorCore;
+using CalculatorCore.tokens;
 
 namespace CalculatorTests;
 
@@ -25,6 +27,25 @@ public class LibraryTests
     public void Pipeline_RejectsInvalidExpressions(string expression, Type exceptionType)
     {
         Assert.Throws(exceptionType, () => Solve(expression));
+    }
+
+    [Fact]
+    public void Detokenize_PutsThePointAfterTheSignOfALongNegativeInteger()
+    {
+        Assert.Equal("-1." + new string('0', 23) + "E29", new Tokenizer().Detokenize(new BigIntegerToken(-BigInteger.Pow(10, 29))));
+    }
+
+    [Theory]
+    [InlineData("12", 12)]
+    [InlineData("1+2", 3)]
+    [InlineData("5-3", 2)]
+    [InlineData("-2*3", -6)]
+    [InlineData("2*-3", -6)]
+    [InlineData("1.5", 1.5)]
+    [InlineData("(1+(2))*3", 9)]
+    public void Calculator_EvaluatesItsExpression(string expression, double expected)
+    {
+        Assert.Equal(expected, new Calculator { expression = expression }.Evaluate());
     }
 
     [Fact]

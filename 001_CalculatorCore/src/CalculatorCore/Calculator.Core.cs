@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Numerics;
 
 namespace CalculatorCore
@@ -70,9 +71,14 @@ namespace CalculatorCore
             Analyze();
             var elementsCopy = new List<Elements.BasicElement>(this.elements);
             Parameters? parameters = null;
+            // Narrows the copy to the inside of the group until no bracket is left; offset is the
+            // copy's start in elements.
+            var offset = 0;
             while (!IsSimpleExpression(elementsCopy))
             {
                 parameters = FindParameters(elementsCopy);
+                offset += parameters.Value.startIndex + 1;
+                elementsCopy = elementsCopy.GetRange(parameters.Value.startIndex + 1, parameters.Value.endIndex - parameters.Value.startIndex - 1);
             }
             var result = EvaluateSimpleExpression(elementsCopy);
             // Null means the expression had no brackets, so the result is final.
@@ -81,8 +87,10 @@ namespace CalculatorCore
                 return result;
             }
             var parametersToReplace = new List<Elements.BasicElement>();
-            parametersToReplace.Add(new Elements.Digit(result.ToString()));
-            ReplaceExpression(elements, parameters.Value.startIndex, parameters.Value.endIndex, parametersToReplace);
+            parametersToReplace.Add(new Elements.Digit(result.ToString(CultureInfo.InvariantCulture)));
+            ReplaceExpression(elements, offset - 1, offset + elementsCopy.Count, parametersToReplace);
+            // Evaluate analyzes the expression again, so the replaced elements are written back to it.
+            expression = string.Concat(elements.Select(element => element is Elements.Digit digit ? digit.value : ((Elements.Operator)element).op.ToString()));
             return Evaluate();
         }
 
@@ -106,7 +114,7 @@ namespace CalculatorCore
         {
             int count = 1;
             int i = elements.Count-1;
-            while (!((Elements.Operator)elements[i]).op.Equals(")")){
+            while (!(elements[i] is Elements.Operator && ((Elements.Operator)elements[i]).op == ')')){
                 i--;
             }
             Parameters parameters = new Parameters(i);
@@ -159,8 +167,9 @@ namespace CalculatorCore
 
         /// <summary>
         /// With add set, splits at every '+'; otherwise at '+' and at a '-' directly after a Digit,
-        /// so a leading '-' or one after another operator stays with its operand. Separators are
-        /// dropped, and the result always has at least one part, possibly empty.
+        /// so a leading '-' or one after another operator stays with its operand. A '+' separator
+        /// is dropped and a '-' one starts the next part, so that part is negative; the result
+        /// always has at least one part, possibly empty.
         /// </summary>
         public List<List<Elements.BasicElement>> SplitExpression(List<Elements.BasicElement> elements, bool add)
         {
@@ -172,6 +181,10 @@ namespace CalculatorCore
                 {
                     result.Add(new List<Elements.BasicElement>(element));
                     element.Clear();
+                    if (((Elements.Operator)elements[i]).op == '-')
+                    {
+                        element.Add(elements[i]);
+                    }
                 } else
                 {
                     element.Add(elements[i]);
@@ -221,10 +234,18 @@ namespace CalculatorCore
                     case Elements.Digit d:
                         number += d.value;
                         break;
+                    // A '-' here always stands before its number, as a binary one was split off
+                    // above, and two of them cancel; the point joins the digits around it.
+                    case Elements.Operator sign when sign.op == '-':
+                        number = number == "-" ? "" : "-";
+                        break;
+                    case Elements.Operator point when point.op == '.':
+                        number += point.op;
+                        break;
                     case Elements.Operator op:
                         if (number != "")
                         {
-                            numbers.Add(double.Parse(number));
+                            numbers.Add(double.Parse(number, CultureInfo.InvariantCulture));
                             number = "";
                         }
                         operators.Add(op.op);
@@ -234,7 +255,11 @@ namespace CalculatorCore
             }
             if (number != "")
             {
-                numbers.Add(double.Parse(number));
+                numbers.Add(double.Parse(number, CultureInfo.InvariantCulture));
+            }
+            if (numbers.Count == 1)
+            {
+                return new List<Elements.BasicElement> { new Elements.Digit(numbers[0].ToString()) };
             }
             // With exactly two numbers, only the first operator is applied.
             if (numbers.Count == 2)
@@ -302,8 +327,8 @@ namespace CalculatorCore
         }
 
         /// <summary>
-        /// Works on the inclusive range from startOfInterval to endIntervalIndex. A digit run adds
-        /// only the value of the last element in the range, and only when the run reaches it.
+        /// Works on the inclusive range from startOfInterval to endIntervalIndex, adding up its
+        /// Digits, each one a whole term from SimplifyFormula.
         /// </summary>
         public double SimplyfiedToDouble(List<Elements.BasicElement> elements, int startOfInterval, int endIntervalIndex)
         {
@@ -316,17 +341,7 @@ namespace CalculatorCore
                 var element = elements[i];
                 if (element is Elements.Digit)
                 {
-                    for (var j = i; j <= endIntervalIndex; j++)
-                    {
-                        if (!(elements[j] is Elements.Digit))
-                        {
-                            break;
-                        } else if (j == endIntervalIndex)
-                        {
-                            result += double.Parse(((Elements.Digit)elements[endIntervalIndex]).value);
-                            break;
-                        }
-                    }
+                    result += double.Parse(((Elements.Digit)element).value);
                 }
                 else if (element is Elements.Operator && ((Elements.Operator)element).op == '-' && i>0 && elements[i-1] is Elements.Operator)
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using CalculatorCore;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
@@ -109,7 +110,7 @@ namespace CalculatorGUI.ViewModels
 
             // Rejects '^' or '-' on an empty display, and '.' when the display already holds a
             // fraction; that parse runs only for '.'.
-            if (!((c == "^" || c=="-") && Expression == "") && !(c=="." && double.TryParse(Expression, out var number) && number != Math.Floor(number)))
+            if (!((c == "^" || c=="-") && Expression == "") && !(c=="." && double.TryParse(Expression, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var number) && number != Math.Floor(number)))
             {
                 _calculator.AddElement(c);
             }
