@@ -176,16 +176,15 @@ namespace CalculatorCore
 			{
 				case DecimalToken dt:
 					str = dt.Value.ToString(CultureInfo.InvariantCulture);
-					// Trims to 28 characters, rounding the fraction to the digits that fit, so a
-					// carry runs on into the digits before them; whole digits are never cut.
-					if (str.Length > 28 && str.Contains('.'))
+					// Past 28 characters, rounds the fraction to the digits that fit, so a carry
+					// runs on into the digits before them; whole digits are never cut.
+					if (str.Length > 28)
 					{
 						int point = str.IndexOf('.');
 						if (point >= 0)
 						{
 							str = decimal.Round(dt.Value, Math.Max(0, 27 - point), MidpointRounding.AwayFromZero).ToString(CultureInfo.InvariantCulture);
 						}
-						str = str.Substring(0, Math.Min(Math.Max(28, point), str.Length));
 					}
 					break;
 
