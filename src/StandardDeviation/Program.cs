@@ -26,8 +26,8 @@ class Program
 
         // Holds the squared mean, so variance = (sumSq - n*mean²)/(n-1). For 2 and 4: 20 - 2*9 =
         // 2, divided by 1 gives 2, root ≈ 1.414.
-        decimal mean  = CalculatorCore.MathLib.Pow(CalculatorCore.MathLib.Divide(sum, count), 2);
-        decimal nMean = CalculatorCore.MathLib.Multiply(count, mean);
+        decimal meanSq = CalculatorCore.MathLib.Pow(CalculatorCore.MathLib.Divide(sum, count), 2);
+        decimal nMean = CalculatorCore.MathLib.Multiply(count, meanSq);
         decimal varNum = CalculatorCore.MathLib.Subtract(sumSq, nMean);
         decimal varDen = CalculatorCore.MathLib.Subtract(count, 1);
         decimal variance = CalculatorCore.MathLib.Divide(varNum, varDen);
