@@ -161,8 +161,7 @@ namespace CalculatorCore
             }
 
             var simplified = SimplifyFormula(elements);
-            var result = SimplyfiedToDouble(simplified, 0, simplified.Count - 1);
-            return result;
+            return SimplyfiedToDouble(simplified, 0, simplified.Count - 1);
         }
 
         /// <summary>
@@ -334,8 +333,6 @@ namespace CalculatorCore
         {
             double result = 0;
             double factor = 1;
-            List<double> powers = new List<double>();
-            var powerResult = 0.0;
             for (int i = startOfInterval; i <= endIntervalIndex; i++)
             {
                 var element = elements[i];
@@ -389,12 +386,9 @@ namespace CalculatorCore
         /// Returns a new Calculator and leaves this one's expression unchanged; the new one's
         /// elements start empty.
         /// </summary>
-        public Calculator Replace(string a, string b)
+        public Calculator Replace(string oldValue, string newValue)
         {
-            var r = expression.Replace(a, b);
-            var x = new Calculator();
-            x.expression = r;
-            return x;
+            return new Calculator { expression = expression.Replace(oldValue, newValue) };
         }
 
         /// <summary>

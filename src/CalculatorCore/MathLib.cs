@@ -151,7 +151,7 @@ public static class MathLib
                     right = m;
                 }
             }
-            catch(OverflowException ex)
+            catch(OverflowException)
             {
                 right = m;
             }

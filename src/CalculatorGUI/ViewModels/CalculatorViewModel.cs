@@ -100,8 +100,7 @@ namespace CalculatorGUI.ViewModels
         {
             // Rewrites ".-" to "(0-" and "^+" to "^(0-" before appending. Replace returns a new
             // Calculator, so the result has to be written back through Expression.
-            var x = _calculator.Replace(".-", "(0-").Replace("^+", "^(0-");
-            Expression = x.expression;
+            Expression = _calculator.Replace(".-", "(0-").Replace("^+", "^(0-").expression;
             // A lone "0" is dropped unless a point follows, so pressing 0 then 5 shows "5".
             if (Expression == "0" && c != ".")
             {
